@@ -64,6 +64,7 @@ public class PlayerManager : MonoBehaviour
         SoundManager.instance.PlayMusic("Laugh");
         GameManager.instance.SwitchCameras(GameManager.instance.SpectatorsCamera, GameManager.instance.PlayerCameraLaught);
         anim.SetInteger("state", 2);
+        StartCoroutine(WaitToIdleinLaught());
         // playerChoice is set before SetResult, which reads it for the spotlight and, 4 s later,
         // for the sound.
         playerChoice = true;

@@ -65,6 +65,20 @@ public class ShowTests
     }
 
     [Fact]
+    public void LaughSwitchesToTheLaughCameraAndReturnsToIdle()
+    {
+        Show(true, "laugh");
+        Assert.False(UIManager._instance.UIChoose.activeSelf);
+        Assert.True(PlayerManager._instance.playerChoice);
+        Assert.Equal(Color.green, Game.SpotLight.color);
+        PlayerLoop.Run(16);
+        Printed("[29.0] SoundManager plays Laugh", "[29.0] SpectatorsCamera hidden", "[29.0] PlayerCameraLaught shown",
+            "[29.0] Player state = 2", "[31.0] Player state = 0", "[33.0] SoundManager plays LaughNormal", "[38.0] BGAnimation shown",
+            "[38.0] GameManager state = 1", "[38.0] SoundManager plays Fighting", "[43.0] GameManager state = 0",
+            "[43.0] SoundManager stops Fighting", "[43.0] BGAnimation hidden", "[44.0] PlayerCameraLaught hidden", "[44.0] SpectatorsCamera shown");
+    }
+
+    [Fact]
     public void ThrowLaunchesTheChairAtTheBot()
     {
         Show(true, "hit");
