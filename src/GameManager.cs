@@ -95,7 +95,7 @@ public class GameManager : MonoBehaviour
     }
     public void DestroyComedianBot()
     {
-        Destroy(ComedianBot);
+        Destroy(MyBot);
     }
     /// <summary>
     /// Scene timeline from spawn: walk at 2 s, sound at 5 s, laughter at 12 s, spectator camera at

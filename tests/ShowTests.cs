@@ -143,4 +143,17 @@ public class ShowTests
         Assert.All(bot.transform.GetChild(1).GetComponentsInChildren<Rigidbody>(), part => Assert.True(part.isKinematic));
         Assert.True(bot.GetComponent<Animator>().enabled);
     }
+
+    [Fact]
+    public void DestroyedBotLeavesThePrefabToSpawnAgain()
+    {
+        Show(true);
+        GameObject bot = Game.MyBot;
+        Game.DestroyComedianBot();
+        Assert.True(bot == null);
+        Assert.True(Game.ComedianBot != null);
+        Game.SpawnComedianBot();
+        Assert.True(Game.MyBot != null && Game.MyBot != bot);
+        Assert.Equal(Game.ComedianBotStartPosition.transform.position, Game.MyBot.transform.position);
+    }
 }
