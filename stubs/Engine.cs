@@ -217,7 +217,6 @@ namespace UnityEngine
                 gameObject.components.ForEach(c => c.destroyed = true);
                 PlayerLoop.Objects.Remove(gameObject);
             }
-            transform.SetParent(null);
         }
     }
 
