@@ -19,10 +19,14 @@ public static class Stage
         }
         Build(args[1] == "good");
         PlayerLoop.Run(29);
-        (args[0] == "laugh" ? UIManager._instance.BtnLaught : UIManager._instance.BtnHit).onClick.Invoke();
+        Click(args[0]);
         PlayerLoop.Run(16);
         return 0;
     }
+
+    /// <summary>Clicks the Laugh button for "laugh", else the Throw button.</summary>
+    public static void Click(string choice) =>
+        (choice == "laugh" ? UIManager._instance.BtnLaught : UIManager._instance.BtnHit).onClick.Invoke();
 
     /// <summary>Starts a fresh scene and builds the show's objects in it; art and sound are blank placeholders.</summary>
     public static void Build(bool goodJoke)

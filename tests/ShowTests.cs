@@ -18,7 +18,7 @@ public class ShowTests
         PlayerLoop.Run(29);
         if (button != null)
         {
-            (button == "laugh" ? UIManager._instance.BtnLaught : UIManager._instance.BtnHit).onClick.Invoke();
+            Stage.Click(button);
         }
     }
 
